@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ChamberText : MonoBehaviour 
+{
+	public TextMesh powerLevel;
+	
+	public TypeText chamberTitle;
+}

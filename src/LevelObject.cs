@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class LevelObject : MonoBehaviour {
+
+	public string path;
+
+}
