@@ -39,7 +39,7 @@ public class PersonalityText : MonoBehaviour
 		{
 			string[] messages = new string[] { "HELLO...", "HOW ARE\nYOU?"};
 			
-			string mes = messages[messageId];
+			string mes = messages[messageId % messages.Length];
 			
 			messageId++;
 			
