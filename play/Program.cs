@@ -46,8 +46,7 @@ public static class Program {
 	static void Status(TextWriter output) {
 		GameManager game = GameManager.Instance;
 		output.WriteLine("time " + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + (game == null ? "" : " mode " + game.mode + " level " + game.currentLevel));
-		PlayerControl player = game == null ? null : game.playerControl;
-		output.WriteLine(player == null ? "player dead" : "player " + player.transform.position + " heading " + player.transform.eulerAngles.y);
+		if (game != null) output.WriteLine(game.playerControl == null ? "player dead" : "player " + game.playerControl.transform.position + " heading " + game.playerControl.transform.eulerAngles.y);
 		output.WriteLine("texts: " + string.Join(" ", Engine.SceneObjects()
 			.Select(go => go.GetComponent<TextMesh>())
 			.Where(text => text != null && text.gameObject.active && text.text != "")

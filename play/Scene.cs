@@ -36,7 +36,7 @@ public static class Scene {
 		return go;
 	}
 
-	// a level object: LoadSave finds it under its path, SaveLevel writes the path back
+	// a level object: LoadSave finds it under its path, SaveLevel writes the path back, ClearLevel takes it away
 	static GameObject Level(GameObject go, string path, bool animateIn = true) {
 		go.AddComponent<LevelObject>().path = path;
 		if (animateIn) go.AddComponent<AnimateIn>();
@@ -273,11 +273,11 @@ public static class Scene {
 
 		GameObject generator = Obj("FloorGenerator", null, Vector3.zero);
 		FloorGenerator floor = generator.AddComponent<FloorGenerator>();
-		floor.floorSection = Prefab(section).transform;
-		floor.floorTripUp = Prefab(tripUp).transform;
-		floor.floorWall = Prefab(wall).transform;
-		floor.textObject = Prefab(runText.gameObject).transform;
-		floor.ending = Prefab(ending);
+		floor.floorSection = Level(section, "Run/FloorSection", false).transform;
+		floor.floorTripUp = Level(tripUp, "Run/TripUp", false).transform;
+		floor.floorWall = Level(wall, "Run/Wall", false).transform;
+		floor.textObject = Level(runText.gameObject, "Run/Text", false).transform;
+		floor.ending = Level(ending, "Run/Ending", false);
 		floor.initialGenerator = 200;
 		Level(generator, "Run/FloorGenerator", false);
 

@@ -61,7 +61,7 @@ public class iTween : MonoBehaviour {
 	protected void Update() {
 		if (Time.time < startTime - 1e-4f) return;
 		if (!begun) Begin();
-		float t = duration <= 0 ? 1 : Mathf.Clamp01((Time.time - startTime) / duration), eased = Ease(t);
+		float t = duration <= 0 ? 1 : Mathf.Clamp01((Time.time - startTime) / duration + 1e-4f), eased = Ease(t);
 		if (kind == "ColorTo") {
 			renderer.material.color = Color.Lerp(fromColor, toColor, eased);
 		} else if (kind == "RotateTo") {

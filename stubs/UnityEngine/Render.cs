@@ -17,7 +17,7 @@ namespace UnityEngine {
 	}
 
 	public class Material : Object {
-		Dictionary<string, object> properties = new Dictionary<string, object>();
+		internal Dictionary<string, object> properties = new Dictionary<string, object>();
 		public Shader shader;
 		public Vector2 mainTextureOffset, mainTextureScale = new Vector2(1, 1);
 
