@@ -49,7 +49,7 @@ public static class Scene {
 		List<string> flags = new List<string>(args);
 		Engine.Reset();
 
-		// the player, its ragdoll and restart prompt
+		// the player, its ragdoll and restart prompt; the ragdoll is a level object, so a restart takes it away
 		TypeText restart = Text<TypeText>("RestartPrompt", null, V(0, 3, 0));
 		restart.finalText = "PRESS R TO RESTART";
 		Prefab(restart.gameObject);
@@ -239,7 +239,8 @@ public static class Scene {
 		}
 		Level(manager, "Level/ObjectManager", false);
 
-		// the run level: its generator, the floor and what stands on it, the text and the ending
+		// the run level: its generator, the floor and what stands on it, the text and the ending, all level objects,
+		// so that clearing the level takes the generated floor away with its generator
 		Mesh floorMesh = new Mesh();
 		floorMesh.vertices = new Vector3[16];
 		int[] far = { 2, 3, 5, 6, 9, 10, 13, 14 };

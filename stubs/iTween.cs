@@ -5,7 +5,7 @@ using System.Collections;
 using UnityEngine;
 
 public class iTween : MonoBehaviour {
-	public enum EaseType { linear, easeInExpo, easeInOutSine, easeInOutExpo }
+	public enum EaseType { easeInExpo, easeInOutSine, easeInOutExpo }
 
 	Hashtable args;
 	float startTime, duration;
@@ -78,7 +78,8 @@ public class iTween : MonoBehaviour {
 	}
 
 	float Ease(float t) {
-		switch (args.Contains("easetype") ? (EaseType)args["easetype"] : EaseType.linear) {
+		if (!args.Contains("easetype")) return t;
+		switch ((EaseType)args["easetype"]) {
 		case EaseType.easeInExpo:
 			return t == 0 ? 0 : (float)Math.Pow(2, 10 * (t - 1));
 		case EaseType.easeInOutSine:

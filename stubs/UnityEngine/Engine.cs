@@ -147,7 +147,7 @@ namespace UnityEngine {
 		}
 
 		internal static Type FindType(string name) {
-			return typeof(Engine).Assembly.GetType(name) ?? typeof(Engine).Assembly.GetType("UnityEngine." + name);
+			return typeof(Engine).Assembly.GetType(name);
 		}
 
 		// calls a message by name, public or not; an exception is logged and the frame goes on

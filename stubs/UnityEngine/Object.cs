@@ -60,7 +60,6 @@ namespace UnityEngine {
 			Engine.objects.Add(this);
 			AddComponent<Transform>();
 		}
-		public GameObject() : this("New Game Object") {}
 
 		public Transform transform { get { return (Transform)components[0]; } }
 		public GameObject gameObject { get { return this; } }
@@ -135,7 +134,6 @@ namespace UnityEngine {
 		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(string className) { return gameObject.GetComponent(className); }
 		public T GetComponentInChildren<T>() where T : Component {
 			T[] found = GetComponentsInChildren<T>();
 			return found.Length > 0 ? found[0] : null;
@@ -177,7 +175,6 @@ namespace UnityEngine {
 		public void Invoke(string methodName, float time) {
 			invokes.Add(new KeyValuePair<float, string>(Time.time + time, methodName));
 		}
-		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
 	}
 
 	public class Transform : Component, IEnumerable {

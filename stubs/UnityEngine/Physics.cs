@@ -4,8 +4,8 @@ using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public struct Bounds {
-		public Vector3 min, max;
+	internal struct Bounds {
+		internal Vector3 min, max;
 
 		internal bool Contains(Vector3 p) {
 			return p.x > min.x && p.x < max.x && p.y > min.y && p.y < max.y && p.z > min.z && p.z < max.z;
@@ -37,7 +37,7 @@ namespace UnityEngine {
 		public bool isTrigger;
 		internal abstract Bounds LocalBounds { get; }
 
-		public Bounds bounds {
+		internal Bounds bounds {
 			get {
 				Bounds local = LocalBounds, world = new Bounds { min = Vector3.one * float.MaxValue, max = Vector3.one * float.MinValue };
 				for (int i = 0; i < 8; i++) {
@@ -122,10 +122,10 @@ namespace UnityEngine {
 	public enum ForceMode { Impulse, VelocityChange }
 
 	public class Rigidbody : Component {
-		public Vector3 velocity;
-		public float mass = 1;
+		internal Vector3 velocity;
+		// a mass of 1: an impulse and a change of velocity add the same
 		public void AddForce(Vector3 force, ForceMode mode) {
-			velocity += mode == ForceMode.Impulse ? force / mass : force;
+			velocity += force;
 		}
 	}
 
