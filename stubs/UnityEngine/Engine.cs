@@ -58,7 +58,9 @@ namespace UnityEngine {
 		// the built scene starts, as a scene load does
 		public static void LoadScene() {
 			loaded = true;
-			foreach (GameObject go in SceneObjects()) WakeObject(go);
+			foreach (GameObject go in SceneObjects()) {
+				if (go.transform.parent == null) WakeObject(go);
+			}
 		}
 
 		public static void Run(float seconds) {
