@@ -114,7 +114,7 @@ public class GameManager : MonoBehaviour {
 	
 	public void PowerCoreDestroyed(){
 		powerCores--;
-		int numBlocks = Mathf.RoundToInt(((float)powerCores / (float)totalPowerCores)*10);
+		int numBlocks = Mathf.RoundToInt(((float)powerCores / totalPowerCores)*10);
 		chamberText.powerLevel.text = "";
 		chamberText.powerLevel.text = chamberText.powerLevel.text.PadLeft(numBlocks, '-');
 		if(numBlocks <= 0){

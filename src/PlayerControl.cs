@@ -158,7 +158,7 @@ public class PlayerControl : MonoBehaviour {
 				if(hit.collider.GetComponent<ExitDoor>().open){ 
 					GameManager.Instance.GotoRunLevel();
 				}
-			} else if((bool)hit.collider.GetComponent<Placeable>()){
+			} else if(hit.collider.GetComponent<Placeable>()){
 				Placeable placeable = hit.collider.GetComponent<Placeable>();
 				switch(placeable.type){
 				case Placeable.ObjectType.PlayerTurnUp:
