@@ -148,7 +148,7 @@ public class FloorGenerator : Serializable
 			return;
 		}
 		
-		int[] args = new int[8] {2, 3, 5, 6, 9, 10, 13, 14};
+		int[] farVertices = new int[8] {2, 3, 5, 6, 9, 10, 13, 14};
 
 		for(int x = 0; x < count; x++)
 		{
@@ -200,11 +200,11 @@ public class FloorGenerator : Serializable
 				obstacles.Add(wall);
 			}
 			
-			Transform temp = (Transform)Instantiate(floorSection, transform.position, Quaternion.identity);
+			Transform piece = (Transform)Instantiate(floorSection, transform.position, Quaternion.identity);
 			
-			temp.position = currentPosition;
+			piece.position = currentPosition;
 			
-			Mesh mesh = temp.GetComponent<MeshFilter>().mesh;
+			Mesh mesh = piece.GetComponent<MeshFilter>().mesh;
 			Vector3[] vertices = mesh.vertices;
 			
 			Vector3 nextPositionChange = new Vector3(currentPosition.x,
@@ -220,7 +220,7 @@ public class FloorGenerator : Serializable
 			
 			for(int i = 0; i < vertices.Length; i++)
 			{
-				if(Array.IndexOf(args, i) != -1)
+				if(Array.IndexOf(farVertices, i) != -1)
 				{
 					vertices[i] = new Vector3(vertices[i].x + nextPositionChange.x - currentPosition.x,
 				                   			  vertices[i].y + nextPositionChange.y - currentPosition.y,
@@ -236,10 +236,10 @@ public class FloorGenerator : Serializable
 			mesh.vertices = vertices;
 			mesh.RecalculateBounds();
 			
-			MeshCollider collide = temp.collider as MeshCollider;
+			MeshCollider collide = piece.collider as MeshCollider;
 			collide.sharedMesh = mesh;
 			
-			pieces.Add(temp);
+			pieces.Add(piece);
 		}
 	}
 	

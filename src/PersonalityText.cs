@@ -48,9 +48,9 @@ public class PersonalityText : MonoBehaviour
 		else
 		{
 
-			System.DateTime get = System.DateTime.Now;
+			System.DateTime now = System.DateTime.Now;
 			
-			return "LOCAL TIME :\n" + get.Hour + ":" + get.Minute;
+			return "LOCAL TIME :\n" + now.Hour + ":" + now.Minute;
 		}
 	}
 	
