@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One short test for each job of the game, through the scene and the commands of play/.
-public class Jobs {
+// One short test for each thing the game does, played through the scene and the commands of play/.
+public class Playing {
 	const string Straight = "--straight-to-game";
 
 	[Fact]
